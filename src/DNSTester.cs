@@ -655,7 +655,7 @@ namespace dnstester
 								//General send
 								string Request = "Q2"+ '\x01' +'\x00'+'\x00'
 									+ '\x01'+'\x00'+'\x00'
-									+ '\x00'+'\x00'+'\x00'
+									+ '\x00'+'\x00'
 									+ '\x00'+'\x00'+(char)RequestURL.Length
 									+RequestURL+(char)RequestDomain.Length
 									+RequestDomain +
@@ -696,7 +696,7 @@ namespace dnstester
 								//General send
 								string Request = "Q1"+ '\x01' +'\x00'+'\x00'
 									+ '\x01'+'\x00'+'\x00'
-									+ '\x00'+'\x00'+'\x00'
+									+ '\x00'+'\x00'
 									+ '\x00'+'\x00'+(char)RequestURL.Length
 									+RequestURL+(char)RequestDomain.Length
 								+RequestDomain + 
@@ -848,7 +848,7 @@ namespace dnstester
 									//General send
 									string Request = "Q2"+ '\x01' +'\x00'+'\x00'
 										+ '\x01'+'\x00'+'\x00'
-										+ '\x00'+'\x00'+'\x00'
+										+ '\x00'+'\x00'
 										+ '\x00'+'\x00'+(char)RequestURL.Length
 										+RequestURL+(char)RequestDomain.Length
 									+RequestDomain + 
@@ -938,7 +938,7 @@ namespace dnstester
 								//General send
 								string Request = "Q2"+ '\x01' +'\x00'+'\x00'
 									+ '\x01'+'\x00'+'\x00'
-									+ '\x00'+'\x00'+'\x00'
+									+ '\x00'+'\x00'
 									+ '\x00'+'\x00'+(char)RequestURL.Length
 									+RequestURL+(char)RequestDomain.Length
 									+RequestDomain +
@@ -976,7 +976,7 @@ namespace dnstester
 								//General send
 								string Request = "Q1"+ '\x01' +'\x00'+'\x00'
 									+ '\x01'+'\x00'+'\x00'
-									+ '\x00'+'\x00'+'\x00'
+									+ '\x00'+'\x00'
 									+ '\x00'+'\x00'+(char)RequestURL.Length
 									+RequestURL+(char)RequestDomain.Length
 									+RequestDomain + 
@@ -1110,7 +1110,7 @@ namespace dnstester
 									//General send
 									string Request = "Q2"+ '\x01' +'\x00'+'\x00'
 										+ '\x01'+'\x00'+'\x00'
-										+ '\x00'+'\x00'+'\x00'
+										+ '\x00'+'\x00'
 										+ '\x00'+'\x00'+(char)RequestURL.Length
 										+RequestURL+(char)RequestDomain.Length
 									+RequestDomain + 
@@ -1292,9 +1292,9 @@ namespace dnstester
 		private void HTTPProxyBox_TextChanged(object sender, System.EventArgs e)
 		{
 			if (HTTPProxyBox.Text != "")
-				WebRequest.DefaultWebProxy.GetProxy(new Uri(HTTPProxyBox.Text));
+				WebRequest.DefaultWebProxy = new WebProxy(HTTPProxyBox.Text);
 			else
-				WebRequest.DefaultWebProxy.GetProxy(new Uri(WebRequest.GetSystemWebProxy().ToString()));
+				WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
 		}
 
 		private void DNSTester_Load(object sender, System.EventArgs e)
