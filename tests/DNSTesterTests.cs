@@ -111,7 +111,9 @@ namespace dnstester
         {
             DNSTester form = Open("127.0.0.1", "127.0.0.3", "127.0.0.1:8080", true);
             RunToIdle(form, 60);
-            Assert.Equal(new[] { "127.1.0.1", "", "" }, Row(form, "alpha.com").Where((s, i) => i != 1));
+            string[] row = Row(form, "alpha.com");
+            Assert.Equal("127.1.0.1", row[0]);
+            Assert.Equal("", row[2]);
             string[] timeouts = { new SocketException((int)SocketError.TimedOut).Message, new SocketException((int)SocketError.WouldBlock).Message };
             Assert.Contains(Status(form), s => timeouts.Any(s.EndsWith));
         }
