@@ -18,6 +18,12 @@ namespace dnstester
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
         }
 
+        // The web search writes serverlist in the working folder: keep it away from the shipped one.
+        static void UseNewWorkingFolder()
+        {
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        }
+
         static DNSTester Open(string dns1, string dns2, string proxy, bool staticList, string stressCount = null)
         {
             DNSTester form = new DNSTester();
@@ -121,7 +127,7 @@ namespace dnstester
         [Fact]
         public void WebSearch_ListsStandInNamesOnceAndSavesThem()
         {
-            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            UseNewWorkingFolder();
             DNSTester form = Open("127.0.0.1", "127.0.0.2", "127.0.0.1:8080", false);
             RunToIdle(form, 60);
             string[] names = File.ReadAllLines("serverlist");
@@ -136,7 +142,7 @@ namespace dnstester
         [Fact]
         public void WebSearch_UnreachableProxy_SaysHostNotFound()
         {
-            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            UseNewWorkingFolder();
             DNSTester form = Open("127.0.0.1", "127.0.0.2", "127.0.0.1:9", false);
             ((Button)form.Controls["Testbutton"]).PerformClick();
             Func<bool> said = () => Status(form).Any(s => s.EndsWith("Host Google.com not found - are you connected ?"));
