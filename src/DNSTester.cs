@@ -348,12 +348,6 @@ namespace dnstester
 		//Start the test based on user input
         private void Testbutton_Click(object sender, System.EventArgs e)
         {
-	    label_idle.Text = "Working... , Please wait until the status becomes idle again.";
-				canrun = true;
-				Testbutton.Enabled = false;
-				Testbutton.Visible = false;
-				btn_stop.Enabled = true;
-				btn_stop.Visible = true;
 				if (textBox_strs.Text=="" && chckBox_strs.Checked)
 				{
 					MessageBox.Show("Please fill in how many times " +
@@ -362,6 +356,12 @@ namespace dnstester
 						MessageBoxButtons.OK, MessageBoxIcon.Stop);
 					return;
 				}
+	    label_idle.Text = "Working... , Please wait until the status becomes idle again.";
+				canrun = true;
+				Testbutton.Enabled = false;
+				Testbutton.Visible = false;
+				btn_stop.Enabled = true;
+				btn_stop.Visible = true;
 				StatusBox.Items.Add("--------------------------------------------------------------------------------------------------------TEST-----------------------------------------------------------------------------------------");
         		StatusBox.TopIndex = StatusBox.Items.Count-1; 
 				if ( StatusBox.Items.Count > 5000)
@@ -403,6 +403,9 @@ namespace dnstester
 		    catch(Exception ex)
 		    {
 			    MessageBox.Show(ex.Message, ex.Source + " error",MessageBoxButtons.OK,MessageBoxIcon.Stop);
+				_changeButtonsstate();
+				_changeButtonsstatestop();
+				label_idle.Text = "Idle";
 		    }
         }
 	
@@ -444,8 +447,6 @@ namespace dnstester
 			Application.DoEvents();
 			try
 			{
-				StreamWriter sw1 = new StreamWriter("serverlist");
-				
 				//send the request for the word	  
 				WebRequest wr = WebRequest.Create
 					("http://www.google.com/search?num=100&q="+seed+"");
@@ -497,6 +498,7 @@ namespace dnstester
 				}
 
 				//keep the remaining names and save them
+				StreamWriter sw1 = new StreamWriter("serverlist");
 				k=0;
 				for (i=0;i<m.Count;i++)
 				{
@@ -513,18 +515,20 @@ namespace dnstester
 				StatusBox.Invoke(StatusPrint, new Object[]{CleanNamesCount+" Random URL's found"});	
 				sw1.Close();
 			}
-			catch
+			catch(Exception ex)
 			{
 				StatusBox.Invoke(StatusPrint, new Object[]{"Host Google.com not found - are you connected ?"});
+				StatusBox.Invoke(StatusPrint, new Object[]{ex.Message});
 			}
 			}
 			else
 			{
+				StreamReader sr = null;
 				try
 				{
 					StatusBox.Invoke(StatusPrint, new Object[]{"Using preloaded static list"});
 
-					StreamReader sr = new StreamReader("serverlist");
+					sr = new StreamReader("serverlist");
 					int k=0;				
 					while(!sr.EndOfStream)
 					{
@@ -540,6 +544,7 @@ namespace dnstester
 				}
 				catch(Exception exec)
 				{
+					if (sr != null) sr.Close();
 					MessageBox.Show(exec.Message, exec.Source + " error", MessageBoxButtons.OK,MessageBoxIcon.Stop);
 				}
 
@@ -578,7 +583,13 @@ namespace dnstester
             string DNSAddress1, string DNSAddress2)
 		{
 	    	int i = 0;
-			globalcounter=0;
+			globalcounter=URLNamescount;
+			if (URLNamescount==0)
+			{
+				Testbutton.Invoke(new changeButtonsstate(_changeButtonsstate));
+				btn_stop.Invoke(new changeButtonsstatestop(_changeButtonsstatestop));
+				statusStrip1.Invoke(new changelabel_idle(_changelabel_idle), new object[]{"Idle"});
+			}
 		for (i=0;i<URLNamescount;i++)
 		{
 			//must stop ?
@@ -589,7 +600,6 @@ namespace dnstester
 			
 		    //queue the check on the thread pool
               ThreadPool.QueueUserWorkItem(new WaitCallback(theJob), me);
-			globalcounter++;
 
 		}
 		}
@@ -620,7 +630,7 @@ namespace dnstester
 						string RequestURL="";
 						string RequestDomain="";
 						byte[] b = new Byte[512];
-						Socket server;
+						Socket server = null;
 						byte[] SendBuf;
 						long one;
 						
@@ -874,6 +884,7 @@ namespace dnstester
 						catch(Exception ex)
 						{
 							StatusBox.Invoke(StatusPrint, new Object[]{ex.Message});
+							if (server != null) server.Close();
 							if (t== 0 && canrun)
 							{
 								t++;
@@ -903,7 +914,7 @@ namespace dnstester
 			string RequestURL = "";
 			string RequestDomain = "";
 			byte[] b = new Byte[512];
-			Socket server;
+			Socket server = null;
 			byte[] SendBuf;
 			long delta1;
 					
@@ -1130,6 +1141,7 @@ namespace dnstester
 						catch(Exception ex)
 						{
 							StatusBox.Invoke(StatusPrint, new Object[]{ex.Message});
+							if (server != null) server.Close();
 							if (t==0 && canrun)
 							{
 								t++;
@@ -1157,7 +1169,7 @@ namespace dnstester
 				Testbutton.Invoke (ch);
 				changeButtonsstatestop chs = new changeButtonsstatestop (_changeButtonsstatestop);
 				btn_stop.Invoke (chs);
-				label_idle.Text = "Idle";
+				statusStrip1.Invoke (new changelabel_idle (_changelabel_idle), new object[]{"Idle"});
 			}
 		}
 
@@ -1291,10 +1303,17 @@ namespace dnstester
 
 		private void HTTPProxyBox_TextChanged(object sender, System.EventArgs e)
 		{
-			if (HTTPProxyBox.Text != "")
-				WebRequest.DefaultWebProxy = new WebProxy(HTTPProxyBox.Text);
-			else
-				WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
+			try
+			{
+				if (HTTPProxyBox.Text != "")
+					WebRequest.DefaultWebProxy = new WebProxy(HTTPProxyBox.Text);
+				else
+					WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
+			}
+			catch(UriFormatException)
+			{
+				//not a whole address yet: keep the last proxy
+			}
 		}
 
 		private void DNSTester_Load(object sender, System.EventArgs e)

@@ -30,7 +30,8 @@ namespace dnstester
             form.Show();
             form.Controls["DNSBox1"].Text = dns1;
             form.Controls["DNSBox2"].Text = dns2;
-            form.Controls["HTTPProxyBox"].Text = proxy;
+            foreach (char typed in proxy)
+                form.Controls["HTTPProxyBox"].Text += typed;
             ((CheckBox)form.Controls["chckBox_static"]).Checked = staticList;
             ((CheckBox)form.Controls["chckBox_strs"]).Checked = stressCount != null;
             form.Controls["textBox_strs"].Text = stressCount ?? "";
@@ -128,7 +129,7 @@ namespace dnstester
         public void WebSearch_ListsStandInNamesOnceAndSavesThem()
         {
             UseNewWorkingFolder();
-            DNSTester form = Open("127.0.0.1", "127.0.0.2", "127.0.0.1:8080", false);
+            DNSTester form = Open("127.0.0.1", "127.0.0.2", "http://127.0.0.1:8080", false);
             RunToIdle(form, 60);
             string[] names = File.ReadAllLines("serverlist");
             Assert.Contains(names.Length + " Random URL's found", string.Join("\n", Status(form)));
