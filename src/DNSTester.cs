@@ -403,9 +403,7 @@ namespace dnstester
 		    catch(Exception ex)
 		    {
 			    MessageBox.Show(ex.Message, ex.Source + " error",MessageBoxButtons.OK,MessageBoxIcon.Stop);
-				_changeButtonsstate();
-				_changeButtonsstatestop();
-				label_idle.Text = "Idle";
+				btn_stop_Click(btn_stop, EventArgs.Empty);
 		    }
         }
 	
@@ -585,11 +583,7 @@ namespace dnstester
 	    	int i = 0;
 			globalcounter=URLNamescount;
 			if (URLNamescount==0)
-			{
-				Testbutton.Invoke(new changeButtonsstate(_changeButtonsstate));
-				btn_stop.Invoke(new changeButtonsstatestop(_changeButtonsstatestop));
-				statusStrip1.Invoke(new changelabel_idle(_changelabel_idle), new object[]{"Idle"});
-			}
+				btn_stop.Invoke(new EventHandler(btn_stop_Click), new object[]{btn_stop, EventArgs.Empty});
 		for (i=0;i<URLNamescount;i++)
 		{
 			//must stop ?
