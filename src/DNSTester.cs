@@ -374,7 +374,6 @@ namespace dnstester
 		delegate void _GetWebAddresses( object obj);
 		delegate void _StatusBoxPrint( object obj);
 		delegate void _UpdateResultView();
-		delegate void _dnscheck( object me);
         //function to start the tests      		
         private void test()
         {
@@ -588,17 +587,15 @@ namespace dnstester
 		{
 			//must stop ?
 			if (!canrun) return;
-			mine me;
-			_dnscheck theJob = new _dnscheck(dnscheck);
-			me = new mine(URLNames,URLNamescount,DNSAddress1,DNSAddress2,i);
+			DNSCheckArgs check = new DNSCheckArgs(URLNames,URLNamescount,DNSAddress1,DNSAddress2,i);
 			
 		    //queue the check on the thread pool
-              ThreadPool.QueueUserWorkItem(new WaitCallback(theJob), me);
+              ThreadPool.QueueUserWorkItem(new WaitCallback(dnscheck), check);
 
 		}
 		}
 
-	    void dnscheck( object me )
+	    void dnscheck( object obj )
 		{
 			int t = 0;
 			_StatusBoxPrint StatusPrint = new _StatusBoxPrint( StatusBoxPrint );
@@ -611,8 +608,8 @@ namespace dnstester
 					for (int dum=0;dum<times && canrun;dum++)
 					{
 
-					mine mm = (mine)me;
-					int i = mm.index;
+					DNSCheckArgs check = (DNSCheckArgs)obj;
+					int i = check.index;
 					
 						int seconddns;
 						int responsecode;
@@ -637,12 +634,12 @@ namespace dnstester
 							b = new Byte[512];
 							if (t==1)
 							{
-								RequestURL = mm.URLNames[i].Substring(0,mm.URLNames[i].IndexOf("."));
-								RequestDomain= mm.URLNames[i].Substring(mm.URLNames[i].IndexOf(".")+1,
-									mm.URLNames[i].Length - mm.URLNames[i].IndexOf(".")-1);
+								RequestURL = check.URLNames[i].Substring(0,check.URLNames[i].IndexOf("."));
+								RequestDomain= check.URLNames[i].Substring(check.URLNames[i].IndexOf(".")+1,
+									check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 
 								//Domain Name System port
-								IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(mm.DNSAddress2), 53);
+								IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 
 								SendBuf = new byte[256];
 								DateTime timeStart = DateTime.Now;
@@ -685,15 +682,15 @@ namespace dnstester
 								
 								SendBuf = new byte[256];
 					
-								RequestURL = mm.URLNames[i].Substring(0,mm.URLNames[i].IndexOf("."));
-								RequestDomain= mm.URLNames[i].Substring(mm.URLNames[i].IndexOf(".")+1,
-									mm.URLNames[i].Length - mm.URLNames[i].IndexOf(".")-1);
+								RequestURL = check.URLNames[i].Substring(0,check.URLNames[i].IndexOf("."));
+								RequestDomain= check.URLNames[i].Substring(check.URLNames[i].IndexOf(".")+1,
+									check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 									
 								
 									
 								//Domain Name System port
 								IPEndPoint sender0 = new IPEndPoint
-									(IPAddress.Parse(mm.DNSAddress1), 53);
+									(IPAddress.Parse(check.DNSAddress1), 53);
 								
 								server.SetSocketOption(SocketOptionLevel.Socket,
 									SocketOptionName.ReceiveTimeout,5000);
@@ -795,14 +792,14 @@ namespace dnstester
 										{
 										changeListViewItems listChanger;
 										
-										yours arguments = new yours();
+										DNSResultArgs arguments = new DNSResultArgs();
 										arguments.IPResponse = Result;
 										arguments.DeltaTime = deltaresult;
 										arguments.TransactionDNS = seconddns ;
-										arguments.i = i;
+										arguments.index = i;
 										arguments.URLNameStart = RequestURL;
 										arguments.DomainName = RequestDomain;
-										arguments.URLNamescount= mm.URLNamescount;
+										arguments.URLNamescount= check.URLNamescount;
 										
 											//some arguments needed for the result getting in the right place
 
@@ -830,13 +827,13 @@ namespace dnstester
 								//only if not a timeout dns query
 								if (t==0 && canrun)
 								{
-									RequestURL = mm.URLNames[i].Substring(0,mm.URLNames[i].IndexOf("."));
-									RequestDomain= mm.URLNames[i].Substring(mm.URLNames[i].IndexOf(".")+1,
-										mm.URLNames[i].Length - mm.URLNames[i].IndexOf(".")-1);
+									RequestURL = check.URLNames[i].Substring(0,check.URLNames[i].IndexOf("."));
+									RequestDomain= check.URLNames[i].Substring(check.URLNames[i].IndexOf(".")+1,
+										check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 
 
 									//Domain Name System port
-									IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(mm.DNSAddress2), 53);
+									IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 		
 
 									SendBuf = new byte[256];
@@ -896,8 +893,8 @@ namespace dnstester
 			
 			else
 			{
-			mine mm = (mine)me;
-			int i = mm.index;
+			DNSCheckArgs check = (DNSCheckArgs)obj;
+			int i = check.index;
             int seconddns;
 			int responsecode;
             int position;
@@ -922,11 +919,11 @@ namespace dnstester
 							b = new Byte[512];
 							if (t==1)
 							{
-								RequestURL = mm.URLNames[i].Substring(0,mm.URLNames[i].IndexOf("."));
-								RequestDomain= mm.URLNames[i].Substring(mm.URLNames[i].IndexOf(".")+1,
-									mm.URLNames[i].Length - mm.URLNames[i].IndexOf(".")-1);
+								RequestURL = check.URLNames[i].Substring(0,check.URLNames[i].IndexOf("."));
+								RequestDomain= check.URLNames[i].Substring(check.URLNames[i].IndexOf(".")+1,
+									check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 
-								IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(mm.DNSAddress2), 53);
+								IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 
 								SendBuf = new byte[256];
 								DateTime timeStart = DateTime.Now;
@@ -972,11 +969,11 @@ namespace dnstester
 									SocketOptionName.ReceiveTimeout,5000);
 								SendBuf = new byte[256];
 					
-								RequestURL = mm.URLNames[i].Substring(0,mm.URLNames[i].IndexOf("."));
-								RequestDomain= mm.URLNames[i].Substring(mm.URLNames[i].IndexOf(".")+1,
-									mm.URLNames[i].Length - mm.URLNames[i].IndexOf(".")-1);
+								RequestURL = check.URLNames[i].Substring(0,check.URLNames[i].IndexOf("."));
+								RequestDomain= check.URLNames[i].Substring(check.URLNames[i].IndexOf(".")+1,
+									check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 								IPEndPoint sender0 = new IPEndPoint
-									(IPAddress.Parse(mm.DNSAddress1), 53);
+									(IPAddress.Parse(check.DNSAddress1), 53);
 
 								//General send
 								string Request = "Q1"+ '\x01' +'\x00'+'\x00'
@@ -1065,14 +1062,14 @@ namespace dnstester
 										
 										changeListViewItems listChanger;
 										
-										yours arguments = new yours();
+										DNSResultArgs arguments = new DNSResultArgs();
 										arguments.IPResponse = Result;
 										arguments.DeltaTime = deltaresult;
 										arguments.TransactionDNS = seconddns ;
-										arguments.i = i;
+										arguments.index = i;
 										arguments.URLNameStart = RequestURL;
 										arguments.DomainName = RequestDomain;
-										arguments.URLNamescount= mm.URLNamescount;
+										arguments.URLNamescount= check.URLNamescount;
 										
 											//instantiate delegate
 
@@ -1095,12 +1092,12 @@ namespace dnstester
 								//only if not a timeout dns query
 								if (t==0 && canrun)
 								{
-									RequestURL = mm.URLNames[i].Substring(0,mm.URLNames[i].IndexOf("."));
-									RequestDomain= mm.URLNames[i].Substring(mm.URLNames[i].IndexOf(".")+1,
-										mm.URLNames[i].Length - mm.URLNames[i].IndexOf(".")-1);
+									RequestURL = check.URLNames[i].Substring(0,check.URLNames[i].IndexOf("."));
+									RequestDomain= check.URLNames[i].Substring(check.URLNames[i].IndexOf(".")+1,
+										check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 
 
-									IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(mm.DNSAddress2), 53);
+									IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 
 									SendBuf = new byte[256];
 					
@@ -1196,7 +1193,7 @@ namespace dnstester
 			Application.DoEvents();
 				if (!canrun) return;
 			
-			yours args = (yours)obj;
+			DNSResultArgs args = (DNSResultArgs)obj;
 			string delta = args.DeltaTime;
 				for (int i=0;i<args.URLNamescount;i++)
 				{	

@@ -1,9 +1,10 @@
-using System.Windows.Forms;
-using System.Net.Sockets;
-
 namespace dnstester
 {
-    public class mine
+    /// <summary>
+    /// What one queued DNS check needs: the names to test, their count, both DNS servers and
+    /// the index of the name that this check asks for.
+    /// </summary>
+    public class DNSCheckArgs
     {
         public string[] URLNames;
         public int URLNamescount;
@@ -11,11 +12,7 @@ namespace dnstester
         public string DNSAddress2;
         public int index;
 
-        /// <summary>
-        /// The array reference is stored as given, not copied, so later changes by the caller show
-        /// here; URLNamescount is never checked against URLNames.Length.
-        /// </summary>
-        public mine(string[] URLNames, int URLNamescount, string DNSAddress1, string DNSAddress2, int index)
+        public DNSCheckArgs(string[] URLNames, int URLNamescount, string DNSAddress1, string DNSAddress2, int index)
         {
             this.DNSAddress1 = DNSAddress1;
             this.DNSAddress2 = DNSAddress2;

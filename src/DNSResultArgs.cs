@@ -1,19 +1,16 @@
-using System.Windows.Forms;
-using System.Net.Sockets;
-
 namespace dnstester
 {
     /// <summary>
-    /// There is no constructor, so the strings start null and the ints start zero until set.
+    /// One server's answer for one name, handed to the window to fill that name's row.
     /// </summary>
-    public class yours
+    public class DNSResultArgs
     {
         public string IPResponse;
         public string DeltaTime;
         public string URLNameStart;
         public string DomainName;
         public int TransactionDNS;
-        public int i;
+        public int index;
         public int URLNamescount;
 
     }
