@@ -41,7 +41,6 @@ namespace dnstester
         private string[] CleanNames;
         private int CleanNamesCount;
         string DNS1, DNS2;
-		object _dummy = new object();
 		bool canrun = false;
 		int globalcounter;
 	    private StatusStrip statusStrip1;
@@ -371,7 +370,6 @@ namespace dnstester
 		}
 
 		
-		delegate void _GetWebAddresses( object obj);
 		delegate void _StatusBoxPrint( object obj);
 		delegate void _UpdateResultView();
         //function to start the tests      		
@@ -394,8 +392,7 @@ namespace dnstester
         		Application.DoEvents();
 				
 				//Get test URLs
-				_GetWebAddresses Gneedjob = new _GetWebAddresses( GetWebAddresses );
-          		ThreadPool.QueueUserWorkItem(new WaitCallback(Gneedjob));				
+				ThreadPool.QueueUserWorkItem(new WaitCallback(GetWebAddresses));				
 				Application.DoEvents();
 		    }
 
@@ -549,8 +546,7 @@ namespace dnstester
 			}
 			try
 			{
-				_UpdateResultView Nickserv = new _UpdateResultView( UpdateResultView );
-				ResultView.Invoke(Nickserv);
+				ResultView.Invoke(new _UpdateResultView(UpdateResultView));
 				CheckDNS(CleanNames,CleanNamesCount, DNS1, DNS2);
 			}
 			catch(Exception exec)
@@ -617,13 +613,12 @@ namespace dnstester
 						int namelength;
 						string deltaresult="";
 						string Result= "";
-						string IPResponseBlah="";
 						string RequestURL="";
 						string RequestDomain="";
 						byte[] b = new Byte[512];
 						Socket server = null;
 						byte[] SendBuf;
-						long one;
+						long startTicks;
 						
 						
 					t=0;
@@ -642,8 +637,7 @@ namespace dnstester
 								IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 
 								SendBuf = new byte[256];
-								DateTime timeStart = DateTime.Now;
-								one = timeStart.Ticks;
+								startTicks = DateTime.Now.Ticks;
 								
 								server = new
 									Socket(AddressFamily.InterNetwork,
@@ -673,8 +667,7 @@ namespace dnstester
 							}
 							else
 							{
-								DateTime timeStart = DateTime.Now;
-								one = timeStart.Ticks;
+								startTicks = DateTime.Now.Ticks;
 								
 								server = new
 									Socket(AddressFamily.InterNetwork,
@@ -725,12 +718,7 @@ namespace dnstester
 									// Check for a standard answer without error
 									if (b[2] == (byte)129 && b[3] == (byte)128)
 									{
-										DateTime FinishTimeStart = DateTime.Now;
-										long two = FinishTimeStart.Ticks;
-										deltaresult = Convert.ToString(two - 
-											one);
-										deltaresult = Convert.ToString(
-											Convert.ToDouble(deltaresult) / 10000000);
+										deltaresult = Convert.ToString((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond);
 										//check if the response was from the first 
 										//or the second dns 
 										seconddns = b[1];
@@ -767,12 +755,10 @@ namespace dnstester
 										switch (responsecode)
 										{
 											case 1 :
-												IPResponseBlah = Convert.ToString(b[position]) + "." + 
+												Result = Convert.ToString(b[position]) + "." + 
 													Convert.ToString(b[position + 1]) + "." +
 													Convert.ToString(b[position + 2]) + "." + 
 													Convert.ToString(b[position + 3]);
-																		
-												Result= IPResponseBlah;
 											break;
 
 											case 5 : 
@@ -787,8 +773,7 @@ namespace dnstester
 										if (!canrun) return;
 
 
-										if (((dum % 20)==0 && dum != 0 && canrun && chckBox_strs.Checked)	|| ((Convert.ToInt32(
-										textBox_strs.Text) < 20) || dum == 1 ))
+										if (((dum % 20)==0 && dum != 0 && canrun && chckBox_strs.Checked)	|| (times < 20 || dum == 1 ))
 										{
 										changeListViewItems listChanger;
 										
@@ -838,8 +823,7 @@ namespace dnstester
 
 									SendBuf = new byte[256];
 					
-									DateTime timeStart = DateTime.Now;
-									one = timeStart.Ticks;
+									startTicks = DateTime.Now.Ticks;
 		
 									server = new
 										Socket(AddressFamily.InterNetwork,
@@ -901,13 +885,12 @@ namespace dnstester
 			int namelength;
 			string deltaresult="";
 			string Result= "";
-			string IPResponseBlah = "";
 			string RequestURL = "";
 			string RequestDomain = "";
 			byte[] b = new Byte[512];
 			Socket server = null;
 			byte[] SendBuf;
-			long delta1;
+			long startTicks;
 					
 					
 					
@@ -926,8 +909,7 @@ namespace dnstester
 								IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 
 								SendBuf = new byte[256];
-								DateTime timeStart = DateTime.Now;
-								delta1 = timeStart.Ticks;
+								startTicks = DateTime.Now.Ticks;
 								
 								server = new
 									Socket(AddressFamily.InterNetwork,
@@ -958,8 +940,7 @@ namespace dnstester
 							}
 							else
 							{
-								DateTime timeStart = DateTime.Now;
-								delta1 = timeStart.Ticks;
+								startTicks = DateTime.Now.Ticks;
 								
 								server = new
 									Socket(AddressFamily.InterNetwork,
@@ -1003,12 +984,7 @@ namespace dnstester
 								{
 									if (b[2] == (byte)129 && b[3] == (byte)128)
 									{
-										DateTime FinishTimeStart = DateTime.Now;
-										long delta2 = FinishTimeStart.Ticks;
-										deltaresult = Convert.ToString(delta2 - 
-											delta1);
-										deltaresult = Convert.ToString(
-											Convert.ToDouble(deltaresult) / 10000000);
+										deltaresult = Convert.ToString((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond);
 									
 										seconddns = b[1];
 
@@ -1041,12 +1017,10 @@ namespace dnstester
 										switch (responsecode)
 										{
 											case 1 :
-											IPResponseBlah = Convert.ToString(b[position]) + "." + 
+											Result = Convert.ToString(b[position]) + "." + 
 													Convert.ToString(b[position + 1]) + "." +
 													Convert.ToString(b[position + 2]) + "." + 
 													Convert.ToString(b[position + 3]);
-											
-												Result= IPResponseBlah;
 												break;
 
 											case 5 : 
@@ -1101,8 +1075,7 @@ namespace dnstester
 
 									SendBuf = new byte[256];
 					
-									DateTime timeStart = DateTime.Now;
-									delta1 = timeStart.Ticks;
+									startTicks = DateTime.Now.Ticks;
 		
 									server = new
 										Socket(AddressFamily.InterNetwork,
@@ -1156,21 +1129,17 @@ namespace dnstester
 		Interlocked.Decrement(ref globalcounter);
 			if (Object.Equals(globalcounter,0))
 			{
-				changeButtonsstate ch = new changeButtonsstate (_changeButtonsstate);
-				Testbutton.Invoke (ch);
-				changeButtonsstatestop chs = new changeButtonsstatestop (_changeButtonsstatestop);
-				btn_stop.Invoke (chs);
+				Testbutton.Invoke (new changeButtonsstate (_changeButtonsstate));
+				btn_stop.Invoke (new changeButtonsstatestop (_changeButtonsstatestop));
 				statusStrip1.Invoke (new changelabel_idle (_changelabel_idle), new object[]{"Idle"});
 			}
 		}
 
 		private void _changelabel_idle(object obj)
 		{
-			string text = (string) obj;
-			label_idle.Text = text;
+			label_idle.Text = (string) obj;
 		}
 
-		private delegate void testdelegate();
 		private delegate void changelabel_idle(object obj);
 		private delegate void changeButtonsstate();
 		private delegate void changeButtonsstatestop();
@@ -1258,9 +1227,7 @@ namespace dnstester
 		{
 			if (canrun)
 			{
-			String status = (String)obj;
-
-				StatusBox.Items.Add(DateTime.Now + "  " + status);
+				StatusBox.Items.Add(DateTime.Now + "  " + (string)obj);
 
 				StatusBox.TopIndex = StatusBox.Items.Count-1; 
 				if ( StatusBox.Items.Count > 5000)
@@ -1314,8 +1281,7 @@ namespace dnstester
 
 		private void chckBox_strs_CheckedChanged(object sender, System.EventArgs e)
 		{
-			CheckBox cb = (CheckBox)sender;
-			if (cb.Checked)
+			if (chckBox_strs.Checked)
 			{
 				textBox_strs.Enabled = true;
 			}
