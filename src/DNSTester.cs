@@ -601,13 +601,13 @@ namespace dnstester
 				{
 					//tries n times
 					int times = Convert.ToInt32(textBox_strs.Text.Trim());
-					for (int dum=0;dum<times && canrun;dum++)
+					for (int attempt=0;attempt<times && canrun;attempt++)
 					{
 
 					DNSCheckArgs check = (DNSCheckArgs)obj;
 					int i = check.index;
 					
-						int seconddns;
+						int transactionDNS;
 						int responsecode;
 						int position;
 						int namelength;
@@ -634,7 +634,7 @@ namespace dnstester
 									check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 
 								//Domain Name System port
-								IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
+								IPEndPoint dns2EndPoint = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 
 								SendBuf = new byte[256];
 								startTicks = DateTime.Now.Ticks;
@@ -662,7 +662,7 @@ namespace dnstester
 							
 								//Send the query.
 								server.SendTo(SendBuf, SendBuf.Length, 
-									SocketFlags.None, sender1);
+									SocketFlags.None, dns2EndPoint);
 													
 							}
 							else
@@ -682,7 +682,7 @@ namespace dnstester
 								
 									
 								//Domain Name System port
-								IPEndPoint sender0 = new IPEndPoint
+								IPEndPoint dns1EndPoint = new IPEndPoint
 									(IPAddress.Parse(check.DNSAddress1), 53);
 								
 								server.SetSocketOption(SocketOptionLevel.Socket,
@@ -701,7 +701,7 @@ namespace dnstester
 							
 								//Send the query.
 								server.SendTo(SendBuf, SendBuf.Length,
-									SocketFlags.None, sender0);
+									SocketFlags.None, dns1EndPoint);
 													
 							}
 							while (true)
@@ -721,7 +721,7 @@ namespace dnstester
 										deltaresult = Convert.ToString((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond);
 										//check if the response was from the first 
 										//or the second dns 
-										seconddns = b[1];
+										transactionDNS = b[1];
 
 										string Response = Encoding.ASCII.GetString(b);
 
@@ -773,14 +773,14 @@ namespace dnstester
 										if (!canrun) return;
 
 
-										if (((dum % 20)==0 && dum != 0 && canrun && chckBox_strs.Checked)	|| (times < 20 || dum == 1 ))
+										if (((attempt % 20)==0 && attempt != 0 && canrun && chckBox_strs.Checked)	|| (times < 20 || attempt == 1 ))
 										{
 										changeListViewItems listChanger;
 										
 										DNSResultArgs arguments = new DNSResultArgs();
 										arguments.IPResponse = Result;
 										arguments.DeltaTime = deltaresult;
-										arguments.TransactionDNS = seconddns ;
+										arguments.TransactionDNS = transactionDNS ;
 										arguments.index = i;
 										arguments.URLNameStart = RequestURL;
 										arguments.DomainName = RequestDomain;
@@ -818,7 +818,7 @@ namespace dnstester
 
 
 									//Domain Name System port
-									IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
+									IPEndPoint dns2EndPoint = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 		
 
 									SendBuf = new byte[256];
@@ -844,7 +844,7 @@ namespace dnstester
 							
 									//Send the query.
 									server.SendTo(SendBuf, SendBuf.Length, 
-										SocketFlags.None, sender1);
+										SocketFlags.None, dns2EndPoint);
 									t++;
 								}
 								else if (!canrun) return;
@@ -879,7 +879,7 @@ namespace dnstester
 			{
 			DNSCheckArgs check = (DNSCheckArgs)obj;
 			int i = check.index;
-            int seconddns;
+            int transactionDNS;
 			int responsecode;
             int position;
 			int namelength;
@@ -906,7 +906,7 @@ namespace dnstester
 								RequestDomain= check.URLNames[i].Substring(check.URLNames[i].IndexOf(".")+1,
 									check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 
-								IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
+								IPEndPoint dns2EndPoint = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 
 								SendBuf = new byte[256];
 								startTicks = DateTime.Now.Ticks;
@@ -934,7 +934,7 @@ namespace dnstester
 							
 								//Send the query.
 								server.SendTo(SendBuf, SendBuf.Length, 
-									SocketFlags.None, sender1);
+									SocketFlags.None, dns2EndPoint);
 							
 													
 							}
@@ -953,7 +953,7 @@ namespace dnstester
 								RequestURL = check.URLNames[i].Substring(0,check.URLNames[i].IndexOf("."));
 								RequestDomain= check.URLNames[i].Substring(check.URLNames[i].IndexOf(".")+1,
 									check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
-								IPEndPoint sender0 = new IPEndPoint
+								IPEndPoint dns1EndPoint = new IPEndPoint
 									(IPAddress.Parse(check.DNSAddress1), 53);
 
 								//General send
@@ -969,7 +969,7 @@ namespace dnstester
 							
 								//Send the query.
 								server.SendTo(SendBuf, SendBuf.Length,
-									SocketFlags.None, sender0);
+									SocketFlags.None, dns1EndPoint);
 							}
 
 							while (true)
@@ -986,7 +986,7 @@ namespace dnstester
 									{
 										deltaresult = Convert.ToString((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond);
 									
-										seconddns = b[1];
+										transactionDNS = b[1];
 
 										string Response = Encoding.ASCII.GetString(b);
 
@@ -1039,7 +1039,7 @@ namespace dnstester
 										DNSResultArgs arguments = new DNSResultArgs();
 										arguments.IPResponse = Result;
 										arguments.DeltaTime = deltaresult;
-										arguments.TransactionDNS = seconddns ;
+										arguments.TransactionDNS = transactionDNS ;
 										arguments.index = i;
 										arguments.URLNameStart = RequestURL;
 										arguments.DomainName = RequestDomain;
@@ -1071,7 +1071,7 @@ namespace dnstester
 										check.URLNames[i].Length - check.URLNames[i].IndexOf(".")-1);
 
 
-									IPEndPoint sender1 = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
+									IPEndPoint dns2EndPoint = new IPEndPoint(IPAddress.Parse(check.DNSAddress2), 53);
 
 									SendBuf = new byte[256];
 					
@@ -1095,7 +1095,7 @@ namespace dnstester
 							
 									//Send the query.
 									server.SendTo(SendBuf, SendBuf.Length,
-										SocketFlags.None, sender1);
+										SocketFlags.None, dns2EndPoint);
 									t++;
 								}
 								else break;
