@@ -711,12 +711,12 @@ namespace dnstester
 								if 
 									(
 									(b[0]== SendBuf[0] 
-									&& b[1]== (byte)'1')
+									&& b[1]== '1')
 									||
-									(b[1]== (byte)'2' ) )
+									(b[1]== '2' ) )
 								{
 									// Check for a standard answer without error
-									if (b[2] == (byte)129 && b[3] == (byte)128)
+									if (b[2] == 129 && b[3] == 128)
 									{
 										deltaresult = Convert.ToString((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond);
 										//check if the response was from the first 
@@ -978,11 +978,11 @@ namespace dnstester
 								if 
 									(
 									(b[0]== SendBuf[0] 
-									&& b[1]== (byte)'1')
+									&& b[1]== '1')
 									||
-									(b[1]== (byte)'2' ) )
+									(b[1]== '2' ) )
 								{
-									if (b[2] == (byte)129 && b[3] == (byte)128)
+									if (b[2] == 129 && b[3] == 128)
 									{
 										deltaresult = Convert.ToString((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond);
 									
@@ -1127,7 +1127,7 @@ namespace dnstester
 
 		//end if all tests done
 		Interlocked.Decrement(ref globalcounter);
-			if (Object.Equals(globalcounter,0))
+			if (globalcounter == 0)
 			{
 				Testbutton.Invoke (new changeButtonsstate (_changeButtonsstate));
 				btn_stop.Invoke (new changeButtonsstatestop (_changeButtonsstatestop));
@@ -1178,14 +1178,14 @@ namespace dnstester
 						case 49 : 	
 
 						ResultView.Items[i].SubItems[1].Text=
-						Convert.ToString(args.IPResponse);
+						args.IPResponse;
 
 					
-						if (Convert.ToString(delta).Length >5)
+						if (delta.Length >5)
 							ResultView.Items[i].SubItems[2].Text =
-							Convert.ToString(delta).Substring(0,5);
+							delta.Substring(0,5);
 						    else 
-							ResultView.Items[i].SubItems[2].Text=Convert.ToString(delta);
+							ResultView.Items[i].SubItems[2].Text=delta;
 						
 						ResultView.Items[i].ForeColor = Color.Red;					
 						Application.DoEvents();
@@ -1195,14 +1195,14 @@ namespace dnstester
 						break; 
 						case 50 :
 						ResultView.Items[i].SubItems[3].Text=
-						   Convert.ToString(args.IPResponse);
+						   args.IPResponse;
 
 					
-						if (Convert.ToString(delta).Length >5)
+						if (delta.Length >5)
 							ResultView.Items[i].SubItems[4].Text=
-								Convert.ToString(delta).Substring(0,5);
+								delta.Substring(0,5);
 						    else 
-							ResultView.Items[i].SubItems[4].Text=Convert.ToString(delta);
+							ResultView.Items[i].SubItems[4].Text=delta;
 							
 						ResultView.Items[i].ForeColor = Color.Red;						
 						Application.DoEvents();
