@@ -718,7 +718,7 @@ namespace dnstester
 									// Check for a standard answer without error
 									if (b[2] == 129 && b[3] == 128)
 									{
-										deltaresult = Convert.ToString((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond);
+										deltaresult = ((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond).ToString("0.#######");
 										//check if the response was from the first 
 										//or the second dns 
 										transactionDNS = b[1];
@@ -984,7 +984,7 @@ namespace dnstester
 								{
 									if (b[2] == 129 && b[3] == 128)
 									{
-										deltaresult = Convert.ToString((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond);
+										deltaresult = ((DateTime.Now.Ticks - startTicks) / (double)TimeSpan.TicksPerSecond).ToString("0.#######");
 									
 										transactionDNS = b[1];
 
